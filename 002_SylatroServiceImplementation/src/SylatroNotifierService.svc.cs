@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using System.ServiceModel;
+using System.Collections;
+using System.Timers;
+using Sylatro.ServiceContracts;
+
+namespace Sylatro.ServiceImplementation
+{
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+    public class SylatroNotifierService : ISylatroNotifierService
+    {
+        public SylatroNotifierService()
+        {
+            _Suscribers = new Hashtable();
+            _Timer = new Timer(4000); // Create a timer with a four second interval.
+            _Timer.Elapsed += new ElapsedEventHandler((C, S) => Notification()); // Hook up the Elapsed event for the timer.
+            _Timer.Start();
+        }
+
+        #region ISylatroNotifierService Members
+        private Hashtable _Suscribers;
+        private Timer _Timer;
+
+        public void Suscription(Guid id)
+        {
+            ISylatroNotifierCallBack _CurrentCallback = OperationContext.Current.GetCallbackChannel<ISylatroNotifierCallBack>();
+            _Suscribers.Add(id, _CurrentCallback);
+        }
+
+        public void Notification()
+        {
+            _Timer.Stop();
+            IServiceChannel channel;
+            foreach (ISylatroNotifierCallBack Suscriber in _Suscribers.Values)
+            {
+                channel=(IServiceChannel)Suscriber;
+                if (channel.State == CommunicationState.Faulted)
+                {
+                    continue;
+                }
+                Console.WriteLine("send notification");
+                Suscriber.SendNotify("notification ");
+            }
+            _Timer.Start();
+        }
+
+
+        #endregion
+    }
+}

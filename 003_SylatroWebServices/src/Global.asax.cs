@@ -1,0 +1,74 @@
+using System;
+using System.Configuration;
+using System.Web;
+using System.Web.Security;
+using System.Web.SessionState;
+using Microsoft.Practices.Unity;
+using Microsoft.Practices.Unity.Configuration;
+using Infrastructure.Aspect.Services.Traslator;
+
+namespace SylatroWebServices
+{
+    public class Global : System.Web.HttpApplication
+    {
+        private void InitializeContainer()
+        {
+            IUnityContainer container = new UnityContainer();
+
+            string aspectSectionService = HttpContext.Current.Server.MapPath("~/Config/Aspect.config");
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = aspectSectionService };
+            UnityConfigurationSection sectionApspect = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
+            container.LoadConfiguration(sectionApspect);
+
+            string dataAccessContainerService = HttpContext.Current.Server.MapPath("~/Config/DataAccess.config");
+            map = new ExeConfigurationFileMap { ExeConfigFilename = dataAccessContainerService };
+            UnityConfigurationSection sectionDataAccess = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
+            container.LoadConfiguration(sectionDataAccess);
+
+            string dBusinessContainerService = HttpContext.Current.Server.MapPath("~/Config/Business.config");
+            map = new ExeConfigurationFileMap { ExeConfigFilename = dBusinessContainerService };
+            UnityConfigurationSection sectionDataBusiness = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
+            container.LoadConfiguration(sectionDataBusiness);
+
+
+            IEntityTranslatorService translatorService = container.Resolve<IEntityTranslatorService>();
+
+            HttpContext.Current.Application["ContainerService"] = container;
+
+        }
+        protected void Application_Start(object sender, EventArgs e)
+        {
+            this.InitializeContainer();
+        }
+
+        protected void Session_Start(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void Application_BeginRequest(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void Application_AuthenticateRequest(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void Application_Error(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void Session_End(object sender, EventArgs e)
+        {
+
+        }
+
+        protected void Application_End(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Data.Services;
+using System.Linq;
+using System.Web;
+using Sylatro.BusinessEntities;
+using Microsoft.Practices.Unity;
+
+namespace SylatroWebServices
+{
+    public class SylatroLibrary : DataService<SylaTroLibraryEntities>
+    {
+        private IUnityContainer ContainerService ;
+        public SylatroLibrary()
+        {
+            ContainerService = HttpContext.Current.Application["ContainerService"] as IUnityContainer;
+        }
+        // This method is called only once to initialize service-wide policies.
+        public static void InitializeService(DataServiceConfiguration config)
+        {
+            config.SetEntitySetAccessRule("ChatMessages", EntitySetRights.All);
+            config.SetServiceOperationAccessRule("*", ServiceOperationRights.AllRead);
+            config.DataServiceBehavior.MaxProtocolVersion = System.Data.Services.Common.DataServiceProtocolVersion.V2;
+        }
+
+        protected override SylaTroLibraryEntities CreateDataSource()
+        {
+            SylaTroLibraryEntities context = ContainerService.Resolve<SylaTroLibraryEntities>();
+            return context;
+        }
+
+        protected override void HandleException(HandleExceptionArgs args)
+        {
+            base.HandleException(args);
+        }
+
+ 
+    }
+}
