@@ -1,5 +1,5 @@
 using Sylatro.BusinessLogic.DataAccess;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 
 namespace Sylatro.BusinessLogic.BusinessComponents

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel.Activation;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 using Sylatro.BusinessLogic.DataAccess;
 

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 using Sylatro.BusinessLogic.DataAccess;
 

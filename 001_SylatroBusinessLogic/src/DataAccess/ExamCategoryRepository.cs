@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel.Activation;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 
 

@@ -4,7 +4,7 @@ using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 
 namespace Sylatro.BusinessLogic.DataAccess
@@ -79,7 +79,9 @@ namespace Sylatro.BusinessLogic.DataAccess
             {
 
                 Kind item = new Kind();
-
+                item.Id = (Guid)reader["Id"];
+                item.Title = reader["Title"] as string;
+                item.Description = reader["Description"] as string;
                  answer.Add(item);
             }
 

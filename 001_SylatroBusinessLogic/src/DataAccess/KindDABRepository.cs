@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 
 namespace Sylatro.BusinessLogic.DataAccess

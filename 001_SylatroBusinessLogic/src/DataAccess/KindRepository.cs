@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.BusinessEntities;
 
 namespace Sylatro.BusinessLogic.DataAccess
@@ -12,17 +12,18 @@ namespace Sylatro.BusinessLogic.DataAccess
         }
 
         /// <summary>
-        /// This public Add does nothing and is reached only through a KindRepository reference;
-        /// calls through IKindRepository go to the explicit implementation below.
+        /// Reached through a KindRepository reference and, through the explicit member below,
+        /// through IKindRepository.
         /// </summary>
         public void Add(Kind item)
         {
-            
+            var container = ContainerService.Resolve<SylaTroLibraryEntities>();
+            container.Kinds.AddObject(item);
+            container.SaveChanges();
         }
 
         /// <summary>
-        /// This override is reached through the class type. IKindRepository.GetAll below is a
-        /// separate explicit member that throws.
+        /// This override is reached through the class type and through IKindRepository.GetAll below.
         /// </summary>
         public override IEnumerable<Kind> GetAll()
         {
@@ -36,7 +37,7 @@ namespace Sylatro.BusinessLogic.DataAccess
 
         void IKindRepository.Add(Kind item)
         {
-            throw new System.NotImplementedException();
+            Add(item);
         }
 
         void IKindRepository.Add(IEnumerable<Kind> items)
@@ -71,11 +72,11 @@ namespace Sylatro.BusinessLogic.DataAccess
 
         /// <summary>
         /// Explicit interface members win over the public ones for callers holding IKindRepository,
-        /// so every call made through the interface throws NotImplementedException.
+        /// so Add and GetAll hand on to the public members; the others throw NotImplementedException.
         /// </summary>
         IEnumerable<Kind> IKindRepository.GetAll()
         {
-            throw new System.NotImplementedException();
+            return GetAll();
         }
 
         #endregion

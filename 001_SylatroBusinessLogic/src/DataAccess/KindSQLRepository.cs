@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sylatro.BusinessEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Data.SqlClient;
 using System.Data;
 using System.Configuration;
@@ -141,7 +141,8 @@ namespace Sylatro.BusinessLogic.DataAccess
 
         public void Delete(IEnumerable<Kind> items)
         {
-            
+            foreach (Kind item in items)
+                Delete(item);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Sylatro.BusinessLogic.DataAccess
 {

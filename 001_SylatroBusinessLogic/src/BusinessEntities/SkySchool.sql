@@ -1,0 +1,3 @@
+-- SkySchool database
+CREATE TABLE [dbo].[Students] ([Id] uniqueidentifier NOT NULL PRIMARY KEY)
+GO
