@@ -1,6 +1,6 @@
 using System.ServiceModel;
 using System.ServiceModel.Activation;
-using Microsoft.Practices.Unity;
+using Unity;
 using Sylatro.ServiceContracts;
 using Sylatro.BusinessEntities;
 using Sylatro.BusinessLogic.BusinessComponents;

@@ -4,7 +4,7 @@ using System.ServiceModel.DomainServices.Server;
 using System.ServiceModel.Activation;
 using Sylatro.BusinessLogic.BusinessComponents;
 using Sylatro.BusinessEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Sylatro.ServiceImplementation
 {

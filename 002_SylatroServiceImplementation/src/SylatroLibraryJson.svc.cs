@@ -4,7 +4,7 @@ using System.Linq;
 using Sylatro.ServiceContracts;
 using Sylatro.BusinessLogic.BusinessComponents;
 using Sylatro.BusinessEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ServiceModel.Activation;
 using Infrastructure.Aspect.Services.Traslator;
 using Infrastructure.Aspect.Inspectors;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Sylatro.ServiceContracts;
 using Sylatro.BusinessLogic.BusinessComponents;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Aspect.Services.Traslator;
 using Sylatro.BusinessEntities;
 using Sylatro.ServiceContracts.ServiceContracts;

@@ -7,7 +7,7 @@ using Infrastructure.Aspect.Services.Traslator;
 using Sylatro.ServiceContracts.MessageContracts;
 using Sylatro.BusinessLogic.BusinessComponents;
 using Sylatro.BusinessEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System.ServiceModel.Activation;
 using System.ServiceModel;

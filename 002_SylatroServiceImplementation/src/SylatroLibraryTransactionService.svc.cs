@@ -1,7 +1,7 @@
 using Sylatro.ServiceContracts;
 using Sylatro.BusinessEntities;
 using Sylatro.BusinessLogic.BusinessComponents;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
 

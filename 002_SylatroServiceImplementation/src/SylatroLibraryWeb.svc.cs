@@ -9,7 +9,7 @@ using Sylatro.BusinessEntities;
 using Sylatro.ServiceContracts.DataContracts;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Aspect.Services.Traslator;
 using Infrastructure.Aspect.Inspectors;
 

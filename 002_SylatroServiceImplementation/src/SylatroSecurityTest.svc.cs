@@ -4,7 +4,7 @@ using Sylatro.ServiceContracts;
 using System.ServiceModel;
 using System.Security.Principal;
 using Sylatro.BusinessLogic.BusinessComponents;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ServiceModel.Activation;
 
 namespace Sylatro.ServiceImplementation

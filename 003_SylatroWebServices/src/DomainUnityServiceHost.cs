@@ -1,6 +1,6 @@
 using System;
 using System.Web;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.ServiceModel.DomainServices.Server;
 using System.ServiceModel.DomainServices.Hosting;
 using Infrastructure.Aspect.Extensions;
@@ -125,6 +125,14 @@ namespace SylatroWebServices
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Mono's .svc handler calls this overload, which it leaves unimplemented.
+        /// </summary>
+        public override ServiceHostBase CreateServiceHost(string constructorString, Uri[] baseAddresses)
+        {
+            return CreateServiceHost(System.Web.Compilation.BuildManager.GetType(constructorString, true), baseAddresses);
         }
 
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)

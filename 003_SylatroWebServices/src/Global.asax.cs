@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Web;
 using System.Web.Security;
 using System.Web.SessionState;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Unity.Configuration;
 using Infrastructure.Aspect.Services.Traslator;
 

@@ -2,7 +2,7 @@ using System.Data.Services;
 using System.Linq;
 using System.Web;
 using Sylatro.BusinessEntities;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace SylatroWebServices
 {

@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+
+namespace Sylatro.ServiceContracts.DataContracts
+{
+    /// <summary>
+    /// Wraps an entity for a Maintenance operation.
+    /// </summary>
+    [DataContract]
+    public class DCE<T>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System.ServiceModel;
+using Sylatro.BusinessEntities;
+
+namespace Sylatro.ServiceContracts
+{
+    [ServiceContract]
+    public interface ISkySchoolTransactionService
+    {
+        [OperationContract]
+        void MaintenanceStudent(Student Student);
+    }
+}

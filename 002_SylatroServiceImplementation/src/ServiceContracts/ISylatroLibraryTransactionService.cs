@@ -1,0 +1,12 @@
+using System.ServiceModel;
+using Sylatro.BusinessEntities;
+
+namespace Sylatro.ServiceContracts
+{
+    [ServiceContract]
+    public interface ISylatroLibraryTransactionService
+    {
+        [OperationContract]
+        void MaintenanceCustomer(Customer Customer);
+    }
+}

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="SylatroImageHandler.ashx.cs" Class="SylatroWebServices.SylatroImageHandler" %>
