@@ -1,6 +1,9 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Threading;
 using Microsoft.Practices.Unity.Configuration;
 using Unity;
 using Xunit;
@@ -11,7 +14,7 @@ namespace Sylatro.Tests
 {
     /// <summary>
     /// Starts the SQL Server stand-in on a fresh data folder and builds the container from the
-    /// site's Config/*.config, as Global.asax does.
+    /// site's Config/*.config, as Global.asax does; Site starts the web site on it as start.sh does.
     /// </summary>
     public static class Sylatro
     {
@@ -23,12 +26,45 @@ namespace Sylatro.Tests
             string data = Path.Combine(Path.GetTempPath(), "sylatro-tests-" + Guid.NewGuid());
             SqlServer.Program.Start(data, Path.Combine(Root, "001_SylatroBusinessLogic/src/BusinessEntities"), 1433);
             IUnityContainer container = new UnityContainer();
-            foreach (string name in new[] { "DataAccess", "Business" })
+            foreach (string name in new[] { "Aspect", "DataAccess", "Business" })
             {
                 var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(Root, "003_SylatroWebServices/src/Config", name + ".config") };
                 container.LoadConfiguration(ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection);
             }
             return container;
+        }
+
+        public static readonly string Site = StartSite();
+
+        private static string StartSite()
+        {
+            Directory.CreateDirectory(Path.Combine(Root, ".data"));
+            Process[] site =
+            {
+                Process.Start("fastcgi-mono-server4", "/applications=/:" + Root + "/003_SylatroWebServices/src/ /socket=tcp:127.0.0.1:9000"),
+                Process.Start("nginx", "-p " + Root + "/ -c nginx.conf -e .data/nginx-error.log -g \"daemon off;\"")
+            };
+            // SIGTERM, so that nginx stops its workers too.
+            EventHandler stop = (sender, e) => Process.Start("kill", site[0].Id + " " + site[1].Id).WaitForExit();
+            AppDomain.CurrentDomain.DomainUnload += stop;
+            AppDomain.CurrentDomain.ProcessExit += stop;
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    new WebClient().DownloadString("http://127.0.0.1:8080/SylatroLibraryRest.svc/GetSystemDate");
+                    return "http://127.0.0.1:8080/";
+                }
+                catch (WebException) when (attempt < 60)
+                {
+                    Thread.Sleep(1000);
+                }
+            }
+        }
+
+        public static TChannel Channel<TChannel>(string service)
+        {
+            return new System.ServiceModel.ChannelFactory<TChannel>(new System.ServiceModel.BasicHttpBinding(), Site + service).CreateChannel();
         }
 
         public static T Resolve<T>(string name = null)
