@@ -33,10 +33,31 @@ namespace Sylatro.Tests
             Assert.Equal("server running", service.GetStatus());
             Assert.Throws<FaultException>(() => service.LogService("hello"));
 
+            var modified = new ExamCategory { Id = Guid.NewGuid(), Name = "old" };
+            var deleted = new ExamCategory { Id = Guid.NewGuid(), Name = "deleted" };
+            Sylatro.Resolve<IBCExams>().AddCategories(new[] { modified, deleted });
             var added = new ExamCategory { Id = Guid.NewGuid(), Name = "soap" };
-            service.UpdateExamCategory(new UpdateExamCategoryRequest { Categories = new List<ExamCategory> { added } });
-            Assert.Contains(service.FindExamCategories(new FindCategoryRequest { Operation = DCExamFindCategoryOperation.ALL }).ExamCategories, c => c.Id == added.Id);
+            modified.Name = "modified";
+            modified.MarkAsModified();
+            deleted.ChangeTracker.State = ObjectState.Deleted;
+            service.UpdateExamCategory(new UpdateExamCategoryRequest { Categories = new List<ExamCategory> { added, modified, deleted } });
+            var all = service.FindExamCategories(new FindCategoryRequest { Operation = DCExamFindCategoryOperation.ALL }).ExamCategories.ToList();
+            Assert.Contains(all, c => c.Id == added.Id);
+            Assert.Contains(all, c => c.Id == modified.Id && c.Name == "modified");
+            Assert.DoesNotContain(all, c => c.Id == deleted.Id);
             Assert.Empty(service.FindExamCategories(new FindCategoryRequest { Operation = DCExamFindCategoryOperation.NONE }).ExamCategories);
+        }
+
+        [Fact]
+        public void MaintenanceOperationsSaveTheWrappedEntity()
+        {
+            var service = Sylatro.Channel<ISylatroLibraryService>("SylatroLibraryService.svc");
+            var category = new ExamCategory { Id = Guid.NewGuid(), Name = "maintained" };
+            var exam = new Exam { Id = Guid.NewGuid(), Name = "maintained", ExamCategory = new ExamCategory { Id = Guid.NewGuid(), Name = "its" } };
+            service.MaintenanceExamCategory(new DCE<ExamCategory> { Entity = category });
+            service.MaintenanceExam(new DCE<Exam> { Entity = exam });
+            Assert.Contains(service.FindExamCategories(new FindCategoryRequest { Operation = DCExamFindCategoryOperation.ALL }).ExamCategories, c => c.Id == category.Id);
+            Assert.Equal("its", Sylatro.Resolve<IBCExams>().GetExams().Single(e => e.Id == exam.Id).ExamCategory.Name);
         }
 
         [Fact]
@@ -44,6 +65,10 @@ namespace Sylatro.Tests
         {
             var service = Sylatro.Channel<ISylatroLibraryWeb>("SylatroLibraryWeb.svc");
             Assert.InRange(service.GetSystemDate(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+            var category = new ExamCategory { Id = Guid.NewGuid(), Name = "web" };
+            Sylatro.Resolve<IBCExams>().AddCategoria(category);
+            Assert.Contains(service.FindExamCategories(DCExamFindCategoryOperation.ALL), c => c.Id == category.Id);
+            Assert.Empty(service.FindExamCategories(DCExamFindCategoryOperation.NONE));
             Guid operation = Guid.NewGuid();
             string module = operation.ToString();
             service.RegisterMethodInterceptor(Guid.NewGuid(), "S", Guid.Empty, operation, module, "C", "M", "2010-09-13T08:39:30.686341Z");

@@ -103,17 +103,19 @@ namespace Sylatro.ServiceImplementation
             List<ExamCategory> deleted = (from c in request.Categories where c.ChangeTracker.State == ObjectState.Deleted select c).ToList();
 
             BCExams.AddCategories(added);
+            modified.ForEach(BCExams.UpdateCategory);
+            deleted.ForEach(BCExams.DeleteCategoria);
             return response;
         }
 
         public void MaintenanceExamCategory(DCE<ExamCategory> ExamCategory)
         {
-
+            BCExams.AddCategoria(ExamCategory.Entity);
         } 
 
         public void MaintenanceExam(DCE<Exam> Exam)
         {
-
+            BCExams.AddExam(Exam.Entity);
         } 
 
         #endregion

@@ -55,7 +55,7 @@ namespace Sylatro.ServiceImplementation
 
         public List<ExamCategory> FindExamCategories(DCExamFindCategoryOperation operation)
         {
-            return null;
+            return operation == DCExamFindCategoryOperation.NONE ? new List<ExamCategory>() : BCExams.GetCategorias().ToList();
         }
 
         public void RegisterMethodInterceptor(Guid Id, string Solution, Guid Application, Guid Operation, string Module, string ClassName, string MethodName, string Created)

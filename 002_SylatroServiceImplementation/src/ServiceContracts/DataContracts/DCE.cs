@@ -8,5 +8,7 @@ namespace Sylatro.ServiceContracts.DataContracts
     [DataContract]
     public class DCE<T>
     {
+        [DataMember]
+        public T Entity { get; set; }
     }
 }
