@@ -31,10 +31,10 @@ namespace Sylatro.ServiceImplementation
         public void Notification()
         {
             _Timer.Stop();
-            IServiceChannel channel;
+            ICommunicationObject channel;
             foreach (ISylatroNotifierCallBack Suscriber in _Suscribers.Values)
             {
-                channel=(IServiceChannel)Suscriber;
+                channel=(ICommunicationObject)Suscriber;
                 if (channel.State == CommunicationState.Faulted)
                 {
                     continue;

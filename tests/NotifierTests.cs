@@ -1,0 +1,42 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.Threading;
+using Sylatro.ServiceContracts;
+using Xunit;
+
+namespace Sylatro.Tests
+{
+    public class NotifierTests
+    {
+        [CallbackBehavior(UseSynchronizationContext = false)]
+        private class Subscriber : ISylatroNotifierCallBack
+        {
+            public readonly ManualResetEventSlim Notified = new ManualResetEventSlim();
+            public string Message;
+
+            public void SendNotify(string message)
+            {
+                Message = message;
+                Notified.Set();
+            }
+        }
+
+        [Fact]
+        public void SubscriberIsNotifiedOverNetTcp()
+        {
+            Assert.NotNull(Sylatro.Site);
+            var subscriber = new Subscriber();
+            // netTcpBinding with security None, less Mono's transaction-flow element, whose factory
+            // would leave an open transaction on this thread.
+            var binding = new CustomBinding(new BinaryMessageEncodingBindingElement(), new TcpTransportBindingElement());
+            var service = new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(subscriber), binding,
+                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel();
+            Guid id = Guid.NewGuid();
+            service.Suscription(id);
+            Assert.True(subscriber.Notified.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal("notification ", subscriber.Message);
+            Assert.Throws<FaultException>(() => service.Suscription(id));
+        }
+    }
+}
