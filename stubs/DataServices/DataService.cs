@@ -169,7 +169,7 @@ namespace System.Data.Services
     {
         public override ServiceHostBase CreateServiceHost(string constructorString, Uri[] baseAddresses)
         {
-            return CreateServiceHost(Type.GetType(constructorString) ?? BuildManager.GetType(constructorString, true), baseAddresses);
+            return CreateServiceHost(BuildManager.GetType(constructorString, true), baseAddresses);
         }
 
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)

@@ -123,7 +123,7 @@ namespace System.ServiceModel.DomainServices.Hosting
         /// </summary>
         public override ServiceHostBase CreateServiceHost(string constructorString, Uri[] baseAddresses)
         {
-            return CreateServiceHost(Type.GetType(constructorString) ?? BuildManager.GetType(constructorString, true), baseAddresses);
+            return CreateServiceHost(BuildManager.GetType(constructorString, true), baseAddresses);
         }
 
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
