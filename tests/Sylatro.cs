@@ -34,26 +34,26 @@ namespace Sylatro.Tests
             return container;
         }
 
-        public static readonly string Site = StartSite();
+        public static readonly string Site = StartSite("http://127.0.0.1:8080/");
 
-        private static string StartSite()
+        private static string StartSite(string site)
         {
             Directory.CreateDirectory(Path.Combine(Root, ".data"));
-            Process[] site =
+            Process[] processes =
             {
                 Process.Start("fastcgi-mono-server4", "/applications=/:" + Root + "/003_SylatroWebServices/src/ /socket=tcp:127.0.0.1:9000"),
                 Process.Start("nginx", "-p " + Root + "/ -c nginx.conf -e .data/nginx-error.log -g \"daemon off;\"")
             };
             // SIGTERM, so that nginx stops its workers too.
-            EventHandler stop = (sender, e) => Process.Start("kill", site[0].Id + " " + site[1].Id).WaitForExit();
+            EventHandler stop = (sender, e) => Process.Start("kill", processes[0].Id + " " + processes[1].Id).WaitForExit();
             AppDomain.CurrentDomain.DomainUnload += stop;
             AppDomain.CurrentDomain.ProcessExit += stop;
             for (int attempt = 0; ; attempt++)
             {
                 try
                 {
-                    new WebClient().DownloadString("http://127.0.0.1:8080/SylatroLibraryRest.svc/GetSystemDate");
-                    return "http://127.0.0.1:8080/";
+                    new WebClient().DownloadString(site + "SylatroLibraryRest.svc/GetSystemDate");
+                    return site;
                 }
                 catch (WebException) when (attempt < 60)
                 {

@@ -133,15 +133,16 @@ namespace SqlServer
         {
             byte[] data = reply.ToArray();
             reply.SetLength(0);
-            for (int offset = 0, packet = 1; offset < data.Length || offset == 0; packet++)
+            int offset = 0, packet = 0;
+            bool last;
+            do
             {
                 int size = Math.Min(4088, data.Length - offset);
-                bool last = offset + size >= data.Length;
-                stream.Write(new byte[] { 4, (byte)(last ? 1 : 0), (byte)((size + 8) >> 8), (byte)(size + 8), 0, 0, (byte)packet, 0 }, 0, 8);
+                last = offset + size >= data.Length;
+                stream.Write(new byte[] { 4, (byte)(last ? 1 : 0), (byte)((size + 8) >> 8), (byte)(size + 8), 0, 0, (byte)++packet, 0 }, 0, 8);
                 stream.Write(data, offset, size);
                 offset += size;
-                if (last) break;
-            }
+            } while (!last);
         }
 
         private void Handle(byte type, byte[] data)
