@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.Linq;
+using System.ServiceModel.Description;
 using Sylatro.BusinessEntities;
 using Sylatro.BusinessLogic.BusinessComponents;
 using Sylatro.BusinessLogic.DataAccess;
@@ -65,6 +67,8 @@ namespace Sylatro.Tests
             Assert.Null(customers.GetOne(customer.Id));
             Assert.Null(customers.GetOne(null));
             Assert.Throws<DeletedRowInaccessibleException>(() => customers.Update(customer));
+            // The component's contract can be hosted: its overloads carry distinct names.
+            Assert.Equal(8, ContractDescription.GetContract(typeof(IBCCustomers)).Operations.Count);
         }
 
         [Fact]
@@ -82,6 +86,7 @@ namespace Sylatro.Tests
             var kind = new Kind { Id = Guid.NewGuid(), Title = "novel", Description = "long" };
             var batch = new[] { new Kind { Id = Guid.NewGuid(), Title = "poem" }, new Kind { Id = Guid.NewGuid(), Title = "essay" } };
             sql.Add(kind);
+            Assert.Throws<SqlException>(() => sql.Add(kind));
             sql.Add(batch);
             Assert.Equal("long", sql.GetOne(kind.Id).Description);
             Assert.Equal("essay", sql.GetOne(batch[1].Id).Title);
@@ -96,7 +101,7 @@ namespace Sylatro.Tests
         {
             IKindRepository sql = Sylatro.Resolve<IKindRepository>("SQL");
             var first = new Kind { Id = Guid.NewGuid(), Title = "first" };
-            sql.Add(new[] { first, first });
+            Assert.Throws<SqlException>(() => sql.Add(new[] { first, first }));
             Assert.Null(sql.GetOne(first.Id));
         }
 

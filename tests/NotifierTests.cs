@@ -36,7 +36,14 @@ namespace Sylatro.Tests
             service.Suscription(id);
             Assert.True(subscriber.Notified.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal("notification ", subscriber.Message);
-            Assert.Throws<FaultException>(() => service.Suscription(id));
+            // A subscriber that has dropped its channel stops no one else's notifications.
+            ((ICommunicationObject)service).Abort();
+            var other = new Subscriber();
+            new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(other), binding,
+                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel().Suscription(Guid.NewGuid());
+            Assert.True(other.Notified.Wait(TimeSpan.FromSeconds(10)));
+            other.Notified.Reset();
+            Assert.True(other.Notified.Wait(TimeSpan.FromSeconds(10)));
         }
     }
 }

@@ -25,13 +25,15 @@ namespace Sylatro.ServiceImplementation
         public void Suscription(Guid id)
         {
             ISylatroNotifierCallBack _CurrentCallback = OperationContext.Current.GetCallbackChannel<ISylatroNotifierCallBack>();
-            _Suscribers.Add(id, _CurrentCallback);
+            lock (_Suscribers)
+                _Suscribers[id] = _CurrentCallback;
         }
 
         public void Notification()
         {
             _Timer.Stop();
             ICommunicationObject channel;
+            lock (_Suscribers)
             foreach (ISylatroNotifierCallBack Suscriber in _Suscribers.Values)
             {
                 channel=(ICommunicationObject)Suscriber;
@@ -40,7 +42,14 @@ namespace Sylatro.ServiceImplementation
                     continue;
                 }
                 Console.WriteLine("send notification");
-                Suscriber.SendNotify("notification ");
+                try
+                {
+                    Suscriber.SendNotify("notification ");
+                }
+                catch (Exception)
+                {
+                    // A closed or timed-out channel misses this one; the others and the timer go on.
+                }
             }
             _Timer.Start();
         }

@@ -30,7 +30,8 @@ namespace SylatroWebServices
             if (img != null)
             {
                 context.Response.ContentType = "image/jpeg";
-                img.Save(context.Response.OutputStream, format);
+                lock (img)
+                    img.Save(context.Response.OutputStream, format);
             }
         }
 

@@ -4,23 +4,23 @@ using System.ServiceModel;
 namespace Sylatro.BusinessLogic.BusinessComponents
 {
     /// <summary>
-    /// This is a generic CRUD contract. Add, Update and Delete are overloaded, and WCF requires
-    /// overloaded operations to have distinct Name values before the contract can be hosted.
+    /// This is a generic CRUD contract. Add, Update and Delete are overloaded; the overloads that
+    /// take a sequence are named AddItems, UpdateItems and DeleteItems, as WCF requires distinct names.
     /// </summary>
     [ServiceContract]
     public interface IAutoBusinessComponent<TBusinessEntity> 
     {
         [OperationContract]
         void Add(TBusinessEntity item);
-        [OperationContract]
+        [OperationContract(Name = "AddItems")]
         void Add(IEnumerable<TBusinessEntity> items);
         [OperationContract]
         void Update(TBusinessEntity item);
-        [OperationContract]
+        [OperationContract(Name = "UpdateItems")]
         void Update(IEnumerable<TBusinessEntity> items);
         [OperationContract]
         void Delete(TBusinessEntity item);
-        [OperationContract]
+        [OperationContract(Name = "DeleteItems")]
         void Delete(IEnumerable<TBusinessEntity> items);
         [OperationContract]
         TBusinessEntity GetOne(object key);

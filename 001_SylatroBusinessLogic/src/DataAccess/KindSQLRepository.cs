@@ -28,19 +28,18 @@ namespace Sylatro.BusinessLogic.DataAccess
             cmd.CommandType = CommandType.Text;
             cmd.Parameters.AddWithValue("@id", item.Id);
             cmd.Parameters.AddWithValue("@title", item.Title);
-            cmd.Parameters.AddWithValue("@description", item.Description);
+            cmd.Parameters.AddWithValue("@description", (object)item.Description ?? DBNull.Value);
 
             try
             {
                 //Abrir la conexion
                 con1.Open();
-                // Any error here is caught and dropped, so the caller gets no sign that the row
-                // was not inserted.
                 cmd.ExecuteNonQuery();
             }
             catch (Exception ex)
             {
                 //manejo de excepciones
+                throw;
             }
             finally
             {
@@ -51,7 +50,7 @@ namespace Sylatro.BusinessLogic.DataAccess
 
         /// <summary>
         /// Inserts all items in one ReadCommitted transaction, so either every row is stored or,
-        /// after a failure, none are.
+        /// after a failure, none are and the error is rethrown.
         /// </summary>
         public void Add(IEnumerable<Kind> items)
         {
@@ -81,7 +80,7 @@ namespace Sylatro.BusinessLogic.DataAccess
                 {
                     cmd.Parameters["@id"].Value = item.Id;
                     cmd.Parameters["@title"].Value = item.Title;
-                    cmd.Parameters["@description"].Value = item.Description;
+                    cmd.Parameters["@description"].Value = (object)item.Description ?? DBNull.Value;
                     cmd.ExecuteNonQuery();
                 }
                 // Reached only when every insert succeeded; an empty sequence commits an empty
@@ -93,6 +92,7 @@ namespace Sylatro.BusinessLogic.DataAccess
                 //manejo de excepciones
                 if (tr != null)
                     tr.Rollback();
+                throw;
             }
             finally
             {
@@ -131,6 +131,7 @@ namespace Sylatro.BusinessLogic.DataAccess
             catch (Exception ex)
             {
                 //manejo de excepciones
+                throw;
             }
             finally
             {
@@ -146,8 +147,7 @@ namespace Sylatro.BusinessLogic.DataAccess
         }
 
         /// <summary>
-        /// Returns null when no row matches the key or when the query throws, so callers cannot
-        /// tell the two apart.
+        /// Returns null when no row matches the key; an error in the query is rethrown.
         /// </summary>
         public Kind GetOne(object key)
         {
@@ -167,8 +167,7 @@ namespace Sylatro.BusinessLogic.DataAccess
                 while (dr.Read())
                 {
                     kind = new Kind();
-                    // Id must be a uniqueidentifier column, otherwise this cast throws and null is
-                    // returned.
+                    // Id must be a uniqueidentifier column, otherwise this cast throws.
                     kind.Id = (Guid)dr["Id"];
                     // A database NULL becomes a null string through "as string".
                     kind.Description = dr["Description"] as string;
@@ -180,6 +179,7 @@ namespace Sylatro.BusinessLogic.DataAccess
             catch (Exception ex)
             {
                 //manejo de excepciones
+                throw;
             }
             finally
             {

@@ -4,7 +4,8 @@ using System.ServiceModel;
 namespace Sylatro.ServiceContracts
 {
     /// <summary>
-    /// A subscriber gets SendNotify on its callback every four seconds; an id subscribes once.
+    /// A subscriber gets SendNotify on its callback every four seconds; subscribing again
+    /// with an id replaces its callback.
     /// </summary>
     [ServiceContract(CallbackContract = typeof(ISylatroNotifierCallBack))]
     public interface ISylatroNotifierService
