@@ -34,13 +34,14 @@ namespace Sylatro.Tests
                 "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel();
             Guid id = Guid.NewGuid();
             service.Suscription(id);
+            var other = new Subscriber();
+            new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(other), binding,
+                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel().Suscription(Guid.NewGuid());
             Assert.True(subscriber.Notified.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal("notification ", subscriber.Message);
             // A subscriber that has dropped its channel stops no one else's notifications.
             ((ICommunicationObject)service).Abort();
-            var other = new Subscriber();
-            new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(other), binding,
-                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel().Suscription(Guid.NewGuid());
+            other.Notified.Reset();
             Assert.True(other.Notified.Wait(TimeSpan.FromSeconds(10)));
             other.Notified.Reset();
             Assert.True(other.Notified.Wait(TimeSpan.FromSeconds(10)));
