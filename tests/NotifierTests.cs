@@ -22,21 +22,26 @@ namespace Sylatro.Tests
             }
         }
 
+        /// <summary>
+        /// netTcpBinding with security None, less Mono's transaction-flow element, whose factory
+        /// would leave an open transaction on this thread.
+        /// </summary>
+        private static ISylatroNotifierService Connect(Subscriber subscriber)
+        {
+            var binding = new CustomBinding(new BinaryMessageEncodingBindingElement(), new TcpTransportBindingElement());
+            return new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(subscriber), binding,
+                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel();
+        }
+
         [Fact]
         public void SubscriberIsNotifiedOverNetTcp()
         {
             Assert.NotNull(Sylatro.Site);
             var subscriber = new Subscriber();
-            // netTcpBinding with security None, less Mono's transaction-flow element, whose factory
-            // would leave an open transaction on this thread.
-            var binding = new CustomBinding(new BinaryMessageEncodingBindingElement(), new TcpTransportBindingElement());
-            var service = new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(subscriber), binding,
-                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel();
-            Guid id = Guid.NewGuid();
-            service.Suscription(id);
+            var service = Connect(subscriber);
+            service.Suscription(Guid.NewGuid());
             var other = new Subscriber();
-            new DuplexChannelFactory<ISylatroNotifierService>(new InstanceContext(other), binding,
-                "net.tcp://127.0.0.1:8091/SylatroNotifierService.svc").CreateChannel().Suscription(Guid.NewGuid());
+            Connect(other).Suscription(Guid.NewGuid());
             Assert.True(subscriber.Notified.Wait(TimeSpan.FromSeconds(10)));
             Assert.Equal("notification ", subscriber.Message);
             // A subscriber that has dropped its channel stops no one else's notifications.
