@@ -52,8 +52,7 @@ namespace Sylatro.BusinessLogic.DataAccess
             SylaTroLibraryEntities context = ContainerService.Resolve<SylaTroLibraryEntities>();
             // The key must be a Guid or the cast throws; SingleOrDefault returns null for no match
             // and throws if more than one customer shares the Id.
-            var customer = context.Customers.Where(c => c.Id == (Guid)key).SingleOrDefault();
-            return customer;
+            return context.Customers.Where(c => c.Id == (Guid)key).SingleOrDefault();
         }
 
 

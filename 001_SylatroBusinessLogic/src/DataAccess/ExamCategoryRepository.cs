@@ -37,9 +37,9 @@ namespace Sylatro.BusinessLogic.DataAccess
         public override IEnumerable<ExamCategory> GetAll()
         {
             var container = ContainerService.Resolve<SylaTroLibraryEntities>();
-            var count = from c in container.ExamCategories
+            var categories = from c in container.ExamCategories
                         select c;
-            return count.ToList();
+            return categories.ToList();
         }
 
         /// <summary>
@@ -50,10 +50,10 @@ namespace Sylatro.BusinessLogic.DataAccess
         public override ExamCategory GetOne(object key)
         {
             var container = ContainerService.Resolve<SylaTroLibraryEntities>();
-            var count = from c in container.ExamCategories
+            var categories = from c in container.ExamCategories
                         where c.Id == (Guid)key
                         select c;
-            return count.SingleOrDefault();
+            return categories.SingleOrDefault();
         }
 
         /// <summary>
@@ -93,10 +93,10 @@ namespace Sylatro.BusinessLogic.DataAccess
         public override void Delete(ExamCategory item)
         {
             var container = ContainerService.Resolve<SylaTroLibraryEntities>();
-            var exam = (from c in container.ExamCategories
+            var category = (from c in container.ExamCategories
                        where c.Id == item.Id
                         select c).SingleOrDefault();
-            if (exam != null) container.ExamCategories.DeleteObject(exam);
+            if (category != null) container.ExamCategories.DeleteObject(category);
             container.SaveChanges();
         }
 

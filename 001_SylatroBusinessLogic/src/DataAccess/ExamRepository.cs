@@ -21,10 +21,9 @@ namespace Sylatro.BusinessLogic.DataAccess
         public override Exam GetOne(object key)
         {
             var container = ContainerService.Resolve<SylaTroLibraryEntities>();
-            var count = (from c in container.Exams.Include("ExamCategory")
+            return (from c in container.Exams.Include("ExamCategory")
                          where c.Id == (Guid)key
                          select c).SingleOrDefault();
-            return count;
         }
 
         public override void Add(Exam item)
@@ -75,9 +74,9 @@ namespace Sylatro.BusinessLogic.DataAccess
         public override IEnumerable<Exam> GetAll()
         {
             var container = ContainerService.Resolve<SylaTroLibraryEntities>();
-            var count = from c in container.Exams.Include("ExamCategory")
+            var exams = from c in container.Exams.Include("ExamCategory")
                         select c;
-            return count.ToList();
+            return exams.ToList();
         }
     }
 }

@@ -4,8 +4,8 @@ using Sylatro.BusinessEntities;
 namespace Sylatro.BusinessLogic.DataAccess
 {
     /// <summary>
-    /// Three classes implement this interface: one through the entity model, one through the data
-    /// access block and one through provider factories.
+    /// Four classes implement this interface: one through the entity model, one through direct SQL,
+    /// one through the data access block and one through provider factories.
     /// </summary>
     public interface IKindRepository
     {

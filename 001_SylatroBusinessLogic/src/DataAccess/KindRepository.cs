@@ -28,9 +28,9 @@ namespace Sylatro.BusinessLogic.DataAccess
         public override IEnumerable<Kind> GetAll()
         {
             var container = ContainerService.Resolve<SylaTroLibraryEntities>();
-            var _categora = from c in container.Kinds
+            var kinds = from c in container.Kinds
                         select c;
-            return _categora.ToList();
+            return kinds.ToList();
         }
 
         #region Implementation of IKindRepository
