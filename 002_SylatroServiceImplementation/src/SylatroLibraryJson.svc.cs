@@ -45,16 +45,12 @@ namespace Sylatro.ServiceImplementation
 
         public String GetSystemDate()
         {
-            DateTime dt = new DateTime();
-            dt = DateTime.Now;
-            return (dt.ToString("dddd, MMMM dd, yyyy"));
+            return DateTime.Now.ToString("dddd, MMMM dd, yyyy");
         }
 
         public List<ExamCategory> ExamCategories()
         {  
-            IEnumerable<ExamCategory> ExCats;
-            ExCats = BCExams.GetCategorias().Select(c => c);
-            return EntityTranslatorService.Translate<IEnumerable<ExamCategory>>(ExCats).ToList();
+            return EntityTranslatorService.Translate<IEnumerable<ExamCategory>>(BCExams.GetCategorias()).ToList();
         }
 
 

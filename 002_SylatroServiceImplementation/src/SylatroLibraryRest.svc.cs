@@ -37,16 +37,12 @@ namespace Sylatro.ServiceImplementation
 
         public String GetSystemDate()
         {
-            DateTime dt = new DateTime();
-            dt = DateTime.Now;
-            return (dt.ToString("dddd, MMMM dd, yyyy"));
+            return DateTime.Now.ToString("dddd, MMMM dd, yyyy");
         }
         
         public List<ExamCategory> ExamCategories()
         {  
-            IEnumerable<ExamCategory> ExCats;
-            ExCats = BCExams.GetCategorias().Select(c => c);
-            return ExCats.ToList();
+            return BCExams.GetCategorias().ToList();
         }
 
            

@@ -87,7 +87,6 @@ namespace Sylatro.ServiceImplementation
                     }
                 default:
                 {
-                    Guid id = System.Diagnostics.Trace.CorrelationManager.ActivityId;
                     response.ExamCategories = BCExams.GetCategorias();
                     break;
                 }

@@ -38,8 +38,7 @@ namespace SylatroWebServices
         protected override ServiceHost CreateServiceHost(Type serviceType, Uri[] baseAddresses)
         {
             DomainService.Factory = new DomainUnityFactory(ContainerService);
-            DomainUnityServiceHost result = null;
-            result = new DomainUnityServiceHost(serviceType, baseAddresses);
+            DomainUnityServiceHost result = new DomainUnityServiceHost(serviceType, baseAddresses);
             result.Container = this.ContainerService;
             var unityBehavior = new Infrastructure.Aspect.Extensions.DomainServiceBehavior();
             unityBehavior.InstanceProvider.Container = this.ContainerService;

@@ -31,7 +31,7 @@ namespace SylatroWebServices
             container.LoadConfiguration(sectionDataBusiness);
 
 
-            IEntityTranslatorService translatorService = container.Resolve<IEntityTranslatorService>();
+            container.Resolve<IEntityTranslatorService>();
 
             HttpContext.Current.Application["ContainerService"] = container;
 

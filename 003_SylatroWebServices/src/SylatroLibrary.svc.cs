@@ -23,8 +23,7 @@ namespace SylatroWebServices
 
         protected override SylaTroLibraryEntities CreateDataSource()
         {
-            SylaTroLibraryEntities context = ContainerService.Resolve<SylaTroLibraryEntities>();
-            return context;
+            return ContainerService.Resolve<SylaTroLibraryEntities>();
         }
 
         protected override void HandleException(HandleExceptionArgs args)

@@ -14,13 +14,12 @@ namespace Sylatro.ServiceImplementation.Translators
         /// <returns>Cliente del tipo datacontract.</returns>
         protected override DCCustomer BusinessToService(IEntityTranslatorService service, Customer value)
         {
-            DCCustomer dcCustomer = new DCCustomer()
+            return new DCCustomer()
                                     {
                                         Id = value.Id,
                                         Name = value.Name,
                                         LastName = value.LastName
                                     };
-            return dcCustomer;
         }
 
         /// <summary>
@@ -30,13 +29,12 @@ namespace Sylatro.ServiceImplementation.Translators
         /// <returns>Cliente del tipo entidad.</returns>
         protected override Customer ServiceToBusiness(IEntityTranslatorService service, DCCustomer value)
         {
-            Customer _Customer = new Customer()
+            return new Customer()
                                  {
                                      Id = value.Id,
                                      Name = value.Name,
                                      LastName = value.LastName
                                  };
-            return _Customer;
         }
         #endregion
     }
