@@ -14,7 +14,7 @@ namespace Sylatro.ServiceImplementation
         {
             _Suscribers = new Hashtable();
             _Timer = new Timer(4000); // Create a timer with a four second interval.
-            _Timer.Elapsed += new ElapsedEventHandler((C, S) => Notification()); // Hook up the Elapsed event for the timer.
+            _Timer.Elapsed += new ElapsedEventHandler((sender, e) => Notification()); // Hook up the Elapsed event for the timer.
             _Timer.Start();
         }
 
@@ -24,9 +24,9 @@ namespace Sylatro.ServiceImplementation
 
         public void Suscription(Guid id)
         {
-            ISylatroNotifierCallBack _CurrentCallback = OperationContext.Current.GetCallbackChannel<ISylatroNotifierCallBack>();
+            ISylatroNotifierCallBack callback = OperationContext.Current.GetCallbackChannel<ISylatroNotifierCallBack>();
             lock (_Suscribers)
-                _Suscribers[id] = _CurrentCallback;
+                _Suscribers[id] = callback;
         }
 
         public void Notification()

@@ -17,18 +17,18 @@ namespace SylatroWebServices
 
             string aspectSectionService = HttpContext.Current.Server.MapPath("~/Config/Aspect.config");
             var map = new ExeConfigurationFileMap { ExeConfigFilename = aspectSectionService };
-            UnityConfigurationSection sectionApspect = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
-            container.LoadConfiguration(sectionApspect);
+            UnityConfigurationSection sectionAspect = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
+            container.LoadConfiguration(sectionAspect);
 
             string dataAccessContainerService = HttpContext.Current.Server.MapPath("~/Config/DataAccess.config");
             map = new ExeConfigurationFileMap { ExeConfigFilename = dataAccessContainerService };
             UnityConfigurationSection sectionDataAccess = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
             container.LoadConfiguration(sectionDataAccess);
 
-            string dBusinessContainerService = HttpContext.Current.Server.MapPath("~/Config/Business.config");
-            map = new ExeConfigurationFileMap { ExeConfigFilename = dBusinessContainerService };
-            UnityConfigurationSection sectionDataBusiness = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
-            container.LoadConfiguration(sectionDataBusiness);
+            string businessContainerService = HttpContext.Current.Server.MapPath("~/Config/Business.config");
+            map = new ExeConfigurationFileMap { ExeConfigFilename = businessContainerService };
+            UnityConfigurationSection sectionBusiness = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
+            container.LoadConfiguration(sectionBusiness);
 
 
             container.Resolve<IEntityTranslatorService>();

@@ -9,7 +9,7 @@ namespace Sylatro.BusinessLogic.ResourceAccess.WinApiAccess
         /// ordering must keep Sum at that ordinal.
         /// </summary>
         [DllImport("Sylatro.WinApi.dll",EntryPoint = "#1",CharSet = CharSet.Unicode)]
-        public static extern double Sum(double parama, double paramb);
+        public static extern double Sum(double first, double second);
    
         public double sum(double first, double second)
         {
