@@ -10,9 +10,9 @@ for pid in .data/*.pid; do
 done
 [ "${1:-}" = stop ] && exit 0
 dotnet build Sylatro.sln -nologo -v q
-mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe "${1:-.data}" 001_SylatroBusinessLogic/src/BusinessEntities >.data/sql.log 2>&1 &
+mono stubs/SqlServer/bin/Debug/net48/SqlServer.exe "${1:-.data}" Sylatro.BusinessLogic/src/BusinessEntities >.data/sql.log 2>&1 &
 echo $! >.data/sql.pid
-fastcgi-mono-server4 /applications=/:"$PWD"/003_SylatroWebServices/src/ /socket=tcp:127.0.0.1:9000 >.data/fastcgi.log 2>&1 &
+fastcgi-mono-server4 /applications=/:"$PWD"/SylatroWebServices/src/ /socket=tcp:127.0.0.1:9000 >.data/fastcgi.log 2>&1 &
 echo $! >.data/fastcgi.pid
 nginx -p "$PWD/" -c nginx.conf -e .data/nginx-error.log
 # The first request starts the application (Global.asax builds the container).

@@ -24,11 +24,11 @@ namespace Sylatro.Tests
         private static IUnityContainer Build()
         {
             string data = Path.Combine(Path.GetTempPath(), "sylatro-tests-" + Guid.NewGuid());
-            SqlServer.Program.Start(data, Path.Combine(Root, "001_SylatroBusinessLogic/src/BusinessEntities"), 1433);
+            SqlServer.Program.Start(data, Path.Combine(Root, "Sylatro.BusinessLogic/src/BusinessEntities"), 1433);
             IUnityContainer container = new UnityContainer();
             foreach (string name in new[] { "Aspect", "DataAccess", "Business" })
             {
-                var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(Root, "003_SylatroWebServices/src/Config", name + ".config") };
+                var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(Root, "SylatroWebServices/src/Config", name + ".config") };
                 container.LoadConfiguration(ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection);
             }
             return container;
@@ -41,7 +41,7 @@ namespace Sylatro.Tests
             Directory.CreateDirectory(Path.Combine(Root, ".data"));
             Process[] processes =
             {
-                Process.Start("fastcgi-mono-server4", "/applications=/:" + Root + "/003_SylatroWebServices/src/ /socket=tcp:127.0.0.1:9000"),
+                Process.Start("fastcgi-mono-server4", "/applications=/:" + Root + "/SylatroWebServices/src/ /socket=tcp:127.0.0.1:9000"),
                 Process.Start("nginx", "-p " + Root + "/ -c nginx.conf -e .data/nginx-error.log -g \"daemon off;\"")
             };
             // SIGTERM, so that nginx stops its workers too.
