@@ -15,18 +15,18 @@ namespace SylatroWebServices
         {
             IUnityContainer container = new UnityContainer();
 
-            string aspectSectionService = HttpContext.Current.Server.MapPath("~/Config/Aspect.config");
-            var map = new ExeConfigurationFileMap { ExeConfigFilename = aspectSectionService };
+            string aspectConfigPath = HttpContext.Current.Server.MapPath("~/Config/Aspect.config");
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = aspectConfigPath };
             UnityConfigurationSection sectionAspect = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
             container.LoadConfiguration(sectionAspect);
 
-            string dataAccessContainerService = HttpContext.Current.Server.MapPath("~/Config/DataAccess.config");
-            map = new ExeConfigurationFileMap { ExeConfigFilename = dataAccessContainerService };
+            string dataAccessConfigPath = HttpContext.Current.Server.MapPath("~/Config/DataAccess.config");
+            map = new ExeConfigurationFileMap { ExeConfigFilename = dataAccessConfigPath };
             UnityConfigurationSection sectionDataAccess = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
             container.LoadConfiguration(sectionDataAccess);
 
-            string businessContainerService = HttpContext.Current.Server.MapPath("~/Config/Business.config");
-            map = new ExeConfigurationFileMap { ExeConfigFilename = businessContainerService };
+            string businessConfigPath = HttpContext.Current.Server.MapPath("~/Config/Business.config");
+            map = new ExeConfigurationFileMap { ExeConfigFilename = businessConfigPath };
             UnityConfigurationSection sectionBusiness = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None).GetSection("unity") as UnityConfigurationSection;
             container.LoadConfiguration(sectionBusiness);
 
